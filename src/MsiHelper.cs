@@ -862,7 +862,7 @@ namespace Intuit.Tax.Installers.Setup
                 Marshal.StructureToPtr(data[j], current, false);
                 // The entries sit back to back in one block. With 3 patches the block is 3 * size
                 // bytes, and entry 2 starts at offset 2 * size.
-                current = (IntPtr)((int)current + size);
+                current = (IntPtr)((long)current + size);
             }
         }
 
@@ -872,7 +872,7 @@ namespace Intuit.Tax.Installers.Setup
             SortedList<int, MsiPatchSequenceInfo> sortedList = new SortedList<int, MsiPatchSequenceInfo>();
             for (int i = 0; i < count; i++)
             {
-                IntPtr current = (IntPtr)((int)pPatchInfo + (i * size));
+                IntPtr current = (IntPtr)((long)pPatchInfo + (i * size));
                 object obj = Marshal.PtrToStructure(current, typeof(MsiPatchSequenceInfo));
                 MsiPatchSequenceInfo data = (MsiPatchSequenceInfo)obj;
                 // Only entries that the sequencing call marked successful and gave a non-negative
@@ -893,7 +893,7 @@ namespace Intuit.Tax.Installers.Setup
             List<MsiPatchSequenceInfo> data = new List<MsiPatchSequenceInfo>();
             for (int i = 0; i < count; i++)
             {
-                IntPtr current = (IntPtr)((int)pPatchInfo + (i * size));
+                IntPtr current = (IntPtr)((long)pPatchInfo + (i * size));
                 object obj = Marshal.PtrToStructure(current, typeof(MsiPatchSequenceInfo));
                 MsiPatchSequenceInfo info = (MsiPatchSequenceInfo)obj;
                 data.Add(info);
