@@ -116,6 +116,7 @@ namespace Intuit.Tax.Installers.Setup
                         msiHelper.CloseMsiPackage(handle);
                     }
                 }
+                // MsiPackagePath throws when a package has gone.
                 foreach (MsiProductInfo product in m_products)
                     ApplicationUtils.WriteLiteLog(string.Format("InstallerUIController: package {0} for {1}", product.MsiPackagePath, product.MsiProductName));
             }

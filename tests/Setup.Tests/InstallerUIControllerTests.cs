@@ -55,6 +55,26 @@ namespace Intuit.Tax.Installers.Setup.Tests
         }
 
         [Fact]
+        public void CancelEndsTheSetupOrRollsBackTheRunningInstall()
+        {
+            string federal = TestSupport.NewCode();
+            TestSupport.WritePackage(m_packageFolder, "federal.msi", federal);
+
+            InstallerUIController idle = TestSupport.ShowSetup(m_packageFolder);
+            TestSupport.Find<Button>(idle.ParentWindow.CurrentScreen, "m_cancelButton").PerformClick();
+            Assert.True(TestSupport.PumpUntil(() => idle.ParentWindow.IsDisposed));
+
+            InstallerUIController installing = TestSupport.ShowSetup(m_packageFolder);
+            Control preflight = installing.ParentWindow.CurrentScreen;
+            TestSupport.Find<Button>(preflight, "m_installButton").PerformClick();
+            TestSupport.Find<Button>(preflight, "m_cancelButton").PerformClick();
+
+            Assert.True(TestSupport.PumpUntil(() => installing.ParentWindow.IsDisposed));
+            Assert.IsType<MsiInstallRollbackScreen>(installing.ParentWindow.CurrentScreen);
+            Assert.False(MsiHelper.IsProductInstalled(federal));
+        }
+
+        [Fact]
         public void FolderWithoutPackagesIsAnInvalidDownloadedSetup()
         {
             var controller = new InstallerUIController(m_packageFolder);

@@ -114,7 +114,7 @@ namespace Intuit.Tax.Installers.Setup.Tests
         }
 
         [Fact]
-        public void PatchSequenceIsTheInstallersOrderForTheInstalledProduct()
+        public void PatchSequenceIsTheInstallersOrderAndFailsOnUnreadablePatch()
         {
             bool userCanceled;
             m_msiHelper.InstallProduct(NewProduct(), IntPtr.Zero, out userCanceled);
@@ -126,6 +126,10 @@ namespace Intuit.Tax.Installers.Setup.Tests
             List<MsiPatchMetaInfo> sequence = m_msiHelper.DeterminePatchSequence(new List<MsiPatchMetaInfo> { third, second, otherProducts, first });
 
             Assert.Equal(new[] { "first.msp", "second.msp", "third.msp" }, sequence.Select(patch => patch.Filename));
+
+            var unreadable = new MsiPatchMetaInfo("<MsiPatch><TargetProduct><TargetProductCode>" + m_productCode + "</TargetProductCode></TargetProduct></MsiPatch>", "unreadable.msp");
+            var failure = Assert.Throws<DeterminePatchSequenceException>(() => m_msiHelper.DeterminePatchSequence(new List<MsiPatchMetaInfo> { first, unreadable }));
+            Assert.Equal(MsiInterop.ERROR_PATCH_PACKAGE_INVALID, failure.ErrorCode);
         }
 
         [Fact]
