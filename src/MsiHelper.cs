@@ -58,7 +58,7 @@ namespace Intuit.Tax.Installers.Setup
                             string fileExt = Path.GetExtension(file);
                             // When access fails, logging moves to a randomly named file in the
                             // same folder instead of failing the setup.
-                            file = Path.Combine(fileInfo.Directory.FullName, (Path.GetFileNameWithoutExtension(file) + Path.GetRandomFileName() + "." + fileExt));
+                            file = Path.Combine(fileInfo.Directory.FullName, (Path.GetFileNameWithoutExtension(file) + Path.GetRandomFileName() + fileExt));
                         }
                         else
                             throw;

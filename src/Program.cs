@@ -28,16 +28,17 @@ namespace Intuit.Tax.Installers.Setup
         }
 
         /// <summary>
-        /// Shows the crash reporter; when the user sends, the report goes to the setup's log as JSON.
+        /// Shows the crash reporter; when the user sends, the report goes to the setup's log as JSON,
+        /// with the address and the description that the user typed.
         /// </summary>
-        private static void reportCrash(Exception exception)
+        internal static void reportCrash(Exception exception)
         {
             using (var window = new CrashReporterWindow())
             {
                 if (window.ShowDialog() != DialogResult.OK)
                     return;
                 var model = new CrashReporterModel(new ProblemReport(exception), exception, null);
-                ApplicationUtils.WriteLiteLog("Crash report: " + new JavaScriptSerializer().Serialize(model));
+                ApplicationUtils.WriteLiteLog(string.Format("Crash report: {0} Email: {1} Description: {2}", new JavaScriptSerializer().Serialize(model), window.email.Text, window.description.Text));
             }
         }
     }

@@ -59,6 +59,10 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
                 {
                     this.email.Text = String.Empty;
                 }
+                if (this.description.Text == "(Optional) Describe what you were doing that time.")
+                {
+                    this.description.Text = String.Empty;
+                }
                 // The Send button's DialogResult is None, so OK is set only here, after
                 // validation.
                 this.DialogResult = DialogResult.OK;
