@@ -180,7 +180,7 @@ namespace Intuit.Tax.Installers.Setup
 
                             path = System.IO.Path.GetFullPath(path);
                             Owner.setInstallVariableForKey("INSTALLDIR", new MsiInstallVariable("INSTALLDIR", path));
-                            m_installLocationLabel.Text = path;
+                            m_installLocationLabel.Text = path.Replace("&", "&&");
                         }
                         else
                         {
@@ -198,15 +198,17 @@ namespace Intuit.Tax.Installers.Setup
 
         private void screenLinkClicked(object sender, EventArgs e)
         {
-            var folderChooser = new FolderBrowserDialog();
-            var result = folderChooser.ShowDialog();
-            if ( result != DialogResult.OK )
-                return;
+            using (var folderChooser = new FolderBrowserDialog())
+            {
+                var result = folderChooser.ShowDialog();
+                if ( result != DialogResult.OK )
+                    return;
 
-            var folderPath = folderChooser.SelectedPath;
-            // A cancelled dialog or a blank selection leaves INSTALLDIR unchanged.
-            if (string.IsNullOrWhiteSpace(folderPath) == false)
-                validateAndSetPath(folderPath);
+                var folderPath = folderChooser.SelectedPath;
+                // A cancelled dialog or a blank selection leaves INSTALLDIR unchanged.
+                if (string.IsNullOrWhiteSpace(folderPath) == false)
+                    validateAndSetPath(folderPath);
+            }
         }
 
         /// <summary>

@@ -24,9 +24,9 @@ namespace Intuit.Tax.Installers.Setup
         private const string FinishStepName = "Finish";
 
         /// <summary>
-        /// The end of the rollback screen's progress bar.
+        /// The end of the rollback screen's progress bar, in percent.
         /// </summary>
-        private const int RollbackProgressMaximum = 700;
+        private const int RollbackProgressMaximum = 100;
 
         private readonly string m_packageFolder;
         private readonly Dictionary<string, InstallVariable> m_installVariables = new Dictionary<string, InstallVariable>();

@@ -239,10 +239,12 @@ namespace Intuit.Tax.Installers.Setup
             MsiMessageProcessor msiMessageProcessor = mMessageProcessor = new MsiMessageProcessor(ownerWindowHandle);
             try
             {
-                // A cancel seen here returns without running the package and leaves userCanceled
-                // false.
+                // A cancel seen here returns without running the package, as a user cancel.
                 if (mCancelInstall.WaitOne(0, true))
+                {
+                    userCanceled = true;
                     return;
+                }
 
                 // Pass on a pause that was requested before this processor existed.
                 if (mPauseInstall.WaitOne(0, true))
@@ -371,7 +373,10 @@ namespace Intuit.Tax.Installers.Setup
             try
             {
                 if (mCancelInstall.WaitOne(0, true))
+                {
+                    userCanceled = true;
                     return;
+                }
 
                 if (mPauseInstall.WaitOne(0, true))
                     mMessageProcessor.PauseAsync();
@@ -462,7 +467,10 @@ namespace Intuit.Tax.Installers.Setup
             try
             {
                 if (mCancelInstall.WaitOne(0, true))
+                {
+                    userCanceled = true;
                     return;
+                }
 
                 if (mPauseInstall.WaitOne(0, true))
                     mMessageProcessor.PauseAsync();
@@ -821,8 +829,8 @@ namespace Intuit.Tax.Installers.Setup
                                 sb.AppendLine(obj.Filename + " is valid.");
                         }
                         throw new DeterminePatchSequenceException(status,
-                                                                  "Failed to determine patch sequence.",
-                                                                  true);
+                                                                  sb.ToString(),
+                                                                  false);
                     }
                 }
             }
@@ -831,7 +839,12 @@ namespace Intuit.Tax.Installers.Setup
                 // The block comes from AllocCoTaskMem in CopyToPtr, so it must be released with
                 // FreeCoTaskMem. This runs on success and on the throwing path alike.
                 if (pPatchInfo != IntPtr.Zero)
+                {
+                    // The strings that StructureToPtr copied into each entry are released first.
+                    for (int i = 0; i < xmlPatches.Count; i++)
+                        Marshal.DestroyStructure((IntPtr)((long)pPatchInfo + i * Marshal.SizeOf(typeof(MsiPatchSequenceInfo))), typeof(MsiPatchSequenceInfo));
                     Marshal.FreeCoTaskMem(pPatchInfo);
+                }
             }
         }
 
@@ -913,13 +926,13 @@ namespace Intuit.Tax.Installers.Setup
         public List<string> GetProductPatches(string productCode)
         {
             List<string> patchCodes = new List<string>();
-            // Passed by ref, so a length the call writes back also sizes the buffer on the next
-            // pass.
-            uint patchCodeBufferLength = 300;
             object userSID = null;
             uint index = 0;
             while (true)
             {
+                // Set on every pass, because the call writes back the length of the SID it
+                // returned, which is 0 in the machine context.
+                uint patchCodeBufferLength = 300;
                 // 40 characters hold a braced GUID string (38) plus its terminator.
                 StringBuilder patchCode = new StringBuilder(40);
                 StringBuilder targetProductCode = new StringBuilder(40);
@@ -1070,7 +1083,8 @@ namespace Intuit.Tax.Installers.Setup
 
         /// <summary>
         /// A manual-reset event that nothing in this class ever resets. After one CancelAsync,
-        /// every later operation on this instance returns before running the installer.
+        /// every later operation on this instance returns before running the installer, as a user
+        /// cancel.
         /// </summary>
         private ManualResetEvent mCancelInstall = new ManualResetEvent(false);
         /// <summary>

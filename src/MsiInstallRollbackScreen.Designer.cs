@@ -33,7 +33,7 @@ namespace Intuit.Tax.Installers.Setup
             this.m_installRollbackProgressBar.BackColor = System.Drawing.Color.White;
             this.m_installRollbackProgressBar.BackgroundColor = System.Drawing.Color.Gainsboro;
             this.m_installRollbackProgressBar.Location = new System.Drawing.Point(138, 78);
-            this.m_installRollbackProgressBar.MaxValue = 700;
+            this.m_installRollbackProgressBar.MaxValue = 100;
             this.m_installRollbackProgressBar.Name = "m_installRollbackProgressBar";
             this.m_installRollbackProgressBar.ShowProgressText = false;
             this.m_installRollbackProgressBar.Size = new System.Drawing.Size(400, 20);

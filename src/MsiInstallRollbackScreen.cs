@@ -50,8 +50,8 @@ namespace Intuit.Tax.Installers.Setup
             Trace.WriteLine($"Rollback Screen: Decrementing Progress Bar {arg.ProgressPercentage}");
             Trace.WriteLine($"Rollback Screen: Current Status {arg.Description}");
 
-            // The finish check below compares against MaxValue, which the designer sets to 700. A
-            // reported value of 100 therefore does not end this screen.
+            // The finish check below compares against MaxValue, which the designer sets to 100, so a
+            // reported 100 percent ends this screen.
             m_installRollbackProgressBar.Value = arg.ProgressPercentage;
             m_installRollbackProgressBar.Refresh();
             m_rollbackStatusLabel.Text = @"Uninstalling...";

@@ -58,20 +58,20 @@ namespace Intuit.Tax.Installers.Setup
 
         /// <summary> Win32 </summary>
         [DllImport("user32", CharSet=CharSet.Auto)]
-        public static extern bool InvalidateRect(IntPtr hwnd, ref Rectangle rect, bool bErase);
+        public static extern bool InvalidateRect(IntPtr hwnd, ref RECT rect, bool bErase);
 
         /// <summary> Win32 </summary>
         [DllImport("user32", CharSet=CharSet.Auto)]
-        public static extern bool ValidateRect(IntPtr hwnd, ref Rectangle rect);
+        public static extern bool ValidateRect(IntPtr hwnd, ref RECT rect);
 
         /// <summary>
-        /// [UI] Gets the rectangle (x, y, w, h) of the window that encloses this screen space.
+        /// [UI] Gets the rectangle (left, top, right, bottom) of the window that encloses this screen space.
         /// </summary>
         /// <param name="hWnd">Handle of window.</param>
         /// <param name="rect">The receiving rectangle.</param>
         /// <returns>True if success, false otherwise.</returns>
         [DllImport("user32.dll", CharSet=CharSet.Auto)]
-        static internal extern bool GetWindowRect(IntPtr hWnd, [In, Out] ref Rectangle rect);
+        static internal extern bool GetWindowRect(IntPtr hWnd, [In, Out] ref RECT rect);
 
         #endregion
 

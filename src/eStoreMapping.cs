@@ -32,11 +32,13 @@ namespace Intuit.Tax.Installers.Setup
         /// </summary>
         public static IEnumerable<string> FormSets
         {
-            // Returns the live key collection of the delivery map without building it first, so
-            // this throws NullReferenceException if read before any TryGet method or map build has
-            // run; afterwards it yields the fixed list of form set ids in insertion order for
-            // enumeration.
-            get { return eDeliveryMap.Keys; }
+            // Builds the delivery map if no lookup has yet, and returns its live key collection:
+            // the fixed list of form set ids in insertion order for enumeration.
+            get
+            {
+                eStoreMapping.BuildDeliveryMap();
+                return eDeliveryMap.Keys;
+            }
         }
 
         /// <summary>

@@ -70,6 +70,7 @@ namespace Intuit.Tax.Installers.Setup.RegistryFix
 
 					// Enable inheritance on the registry key
 					EnableInheritance(registryKey);
+					Directory.Delete(Path.GetDirectoryName(subinaclToolPath), true);
 				}
 				else
 				{
@@ -116,6 +117,7 @@ namespace Intuit.Tax.Installers.Setup.RegistryFix
 					{
 						ApplicationUtils.WriteLiteLog("Registry Fix Tool exception occured in setting owner to Administrators: \n Message: " + ex.Message + "\n Stack Trace: " + ex.StackTrace);
 					}
+					Directory.Delete(Path.GetDirectoryName(subinaclToolPath), true);
 				}
 			}
 			catch (Exception ex)
@@ -142,10 +144,10 @@ namespace Intuit.Tax.Installers.Setup.RegistryFix
 		{
 			try
 			{
-				// ChangePermissions is the only right needed to rewrite the access list. A missing
+				// ReadPermissions reads the access list and ChangePermissions rewrites it. A missing
 				// key comes back as null, and the resulting exception is logged by the catch
 				// below.
-				using (RegistryKey key = Registry.LocalMachine.OpenSubKey(registryKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ChangePermissions))
+				using (RegistryKey key = Registry.LocalMachine.OpenSubKey(registryKey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions | RegistryRights.ChangePermissions))
 				{
 					RegistrySecurity registrySecurity = key.GetAccessControl(AccessControlSections.Access);
 					// Passing false for isProtected turns inheritance back on, and the second
@@ -252,6 +254,8 @@ namespace Intuit.Tax.Installers.Setup.RegistryFix
 			try
 			{
 				key = Registry.LocalMachine.OpenSubKey(registryKey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+				if (key != null)
+					key.Close();
 			}
 			catch
 			{

@@ -63,6 +63,11 @@ namespace Intuit.Tax.Installers.Setup.Tests
             Assert.True(userCanceled);
             Assert.Equal(20, progress.Max());
             Assert.False(MsiHelper.IsProductInstalled(m_productCode));
+
+            // The helper stays cancelled: a later install does not run, and says so.
+            m_msiHelper.InstallProduct(NewProduct(), IntPtr.Zero, out userCanceled);
+            Assert.True(userCanceled);
+            Assert.False(MsiHelper.IsProductInstalled(m_productCode));
         }
 
         [Fact]
@@ -137,19 +142,21 @@ namespace Intuit.Tax.Installers.Setup.Tests
         {
             string patchCode = TestSupport.NewCode();
             string patchPath = TestSupport.WritePatch(m_folder, patchCode, m_productCode, "1.0.1");
+            string secondCode = TestSupport.NewCode();
+            string secondPath = TestSupport.WritePatch(m_folder, secondCode, m_productCode, "1.0.2");
             var patch = new MsiPatchMetaInfo(m_msiHelper.ExtractPatchXmlData(patchPath), "forms.msp");
             bool userCanceled;
             m_msiHelper.InstallProduct(NewProduct(), IntPtr.Zero, out userCanceled);
             Assert.False(m_msiHelper.IsPatchInstalled(patch));
 
-            m_msiHelper.InstallProduct(NewProduct("PATCH=\"" + patchPath + "\""), IntPtr.Zero, out userCanceled);
+            m_msiHelper.InstallProduct(NewProduct("PATCH=\"" + patchPath + ";" + secondPath + "\""), IntPtr.Zero, out userCanceled);
             Assert.True(m_msiHelper.IsPatchInstalled(patch));
-            Assert.Equal(new[] { patchCode }, m_msiHelper.GetProductPatches(m_productCode));
+            Assert.Equal(new[] { patchCode, secondCode }, m_msiHelper.GetProductPatches(m_productCode));
             Assert.Empty(m_msiHelper.DeterminePatchSequence(new List<MsiPatchMetaInfo> { patch }));
 
             m_msiHelper.UninstallPatch(patch, IntPtr.Zero);
             Assert.False(m_msiHelper.IsPatchInstalled(patch));
-            Assert.Empty(m_msiHelper.GetProductPatches(m_productCode));
+            Assert.Equal(new[] { secondCode }, m_msiHelper.GetProductPatches(m_productCode));
             Assert.Throws<Intuit.Ctg.Esd.Core.Portable.Exceptions.MissingFileException>(() => m_msiHelper.ExtractPatchXmlData(patchPath + ".missing"));
         }
 

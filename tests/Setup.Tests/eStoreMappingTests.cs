@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Xunit;
 
 namespace Intuit.Tax.Installers.Setup.Tests
@@ -34,6 +36,27 @@ namespace Intuit.Tax.Installers.Setup.Tests
             Assert.Equal("S2020ZCA", fsid);
             Assert.False(eStoreMapping.TryGetFSIDFromComponentName("WCAIPER", out fsid));
             Assert.Equal("", fsid);
+        }
+
+        [Fact]
+        public void FormSetsAreListedBeforeAnyLookup()
+        {
+            // A domain of its own has maps that no lookup has built yet.
+            AppDomain fresh = AppDomain.CreateDomain("eStoreMapping", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                fresh.DoCallBack(ListFormSets);
+                Assert.Contains("S2020ZCA", (string[])fresh.GetData("FormSets"));
+            }
+            finally
+            {
+                AppDomain.Unload(fresh);
+            }
+        }
+
+        private static void ListFormSets()
+        {
+            AppDomain.CurrentDomain.SetData("FormSets", eStoreMapping.FormSets.ToArray());
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
 
         private bool IsValidEmail(string email)
         {
-            Regex rg = new Regex(@"^[\w-]+(\.[\w-]+)*@([a-z0-9-]+(\.[a-z0-9-]+)*?\.[a-z]{2,6}|(\d{1,3}\.){3}\d{1,3})(:\d{4})?$");
+            Regex rg = new Regex(@"^[\w-]+(\.[\w-]+)*@([a-z0-9-]+(\.[a-z0-9-]+)*?\.[a-z]{2,6}|(\d{1,3}\.){3}\d{1,3})(:\d{4})?$", RegexOptions.IgnoreCase);
             if (!rg.IsMatch(email)) {
                 MessageBox.Show("Please enter a valid e-mail address", "Invalid Email Address");
                 return false;
@@ -116,8 +116,8 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
 
         private void PrivacyWindow_Click(object sender, EventArgs e)
         {
-            PrivacyControlView privacy = new PrivacyControlView();
-            privacy.ShowDialog();
+            using (PrivacyControlView privacy = new PrivacyControlView())
+                privacy.ShowDialog();
         }
 
         /// <summary>
@@ -148,6 +148,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             this.send = new Button();
             this.separator = new Label();
             ((System.ComponentModel.ISupportInitialize)(this.logoIcon)).BeginInit();
+            this.panel.SuspendLayout();
             this.SuspendLayout();
             this.StartPosition = FormStartPosition.CenterScreen;
             this.MaximizeBox = false;
@@ -297,10 +298,10 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             this.Name = "CrashReporterWindow";
             this.Text = "TurboTax - Error";
             ((System.ComponentModel.ISupportInitialize)(this.logoIcon)).EndInit();
+            this.panel.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
             this.BackColor = Color.White;
-            this.panel.SuspendLayout();
         }
     }
 }

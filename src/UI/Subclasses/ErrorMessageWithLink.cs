@@ -76,10 +76,10 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
                 // process.
                 this.m_errorDetails.LinkClicked += this.m_errorDetails_LinkClicked;
             }
-            else if (string.IsNullOrEmpty(this.ErrorLinkUrl) == true)
+            else
             {
-                // An empty LinkArea shows the whole message as plain text. This branch runs only
-                // when the URL is null or empty.
+                // An empty LinkArea shows the whole message as plain text. This branch runs
+                // whenever there is no link text.
                 this.m_errorDetails.LinkArea = new LinkArea(); ;
             } 
         }

@@ -91,6 +91,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             learnMore = new LinkLabel();
             closeButton = new BitmapButton();
 
+            installPanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // InstallShieldProductDetectDialog
@@ -212,10 +213,9 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             this.Icon = Resources.ApplicationIcon;
             this.Name = "install_Shield_Detect";
             this.Text = "TurboTax 2020 Installer";
+            installPanel.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
-
-            installPanel.SuspendLayout();
         }
         #endregion
     }

@@ -111,6 +111,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
 			this.privacyLink = new System.Windows.Forms.LinkLabel();
 			this.privacyText = new System.Windows.Forms.Label();
 			this.cancel = new System.Windows.Forms.Button();
+			this.panel.SuspendLayout();
 
 
 			//////////////////////// HIERARCHY //////////////////////
@@ -278,11 +279,11 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(590, 340);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+			this.panel.ResumeLayout(false);
 			this.ResumeLayout(false);
 			this.PerformLayout();
 
 			this.BackColor = System.Drawing.Color.White;
-			this.panel.SuspendLayout();
 			#endregion
 		}
 	}
