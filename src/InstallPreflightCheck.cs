@@ -18,8 +18,8 @@ namespace Intuit.Tax.Installers.Setup
             // The label's maximum size becomes a third of the content panel's width and an eighth
             // of its height, replacing the designer's 450 maximum; a 690x400 panel gives 230x50.
             // This must run after InitializeComponent, which creates the panel and label.
-            var maximumLabelWidth = Convert.ToInt32(m_screenContentPanel.Size.Width / 3);
-            var maximumLabelHeight = Convert.ToInt32(m_screenContentPanel.Size.Height / 8);
+            var maximumLabelWidth = m_screenContentPanel.Size.Width / 3;
+            var maximumLabelHeight = m_screenContentPanel.Size.Height / 8;
             m_installLocationLabel.MaximumSize = new Size(maximumLabelWidth, maximumLabelHeight);
 
             m_linkHoverColor = Color.SkyBlue;
@@ -89,7 +89,7 @@ namespace Intuit.Tax.Installers.Setup
             if (IsSpaceAvailableOnDisk() == false)
                 return;
 
-            var productVersionVariable = Owner.getInstallVariableForKey<MsiInstallVariable>("PRODUCTVERSION") as MsiInstallVariable;
+            var productVersionVariable = Owner.getInstallVariableForKey<MsiInstallVariable>("PRODUCTVERSION");
             string getTestProgramW6432 = Environment.ExpandEnvironmentVariables("%ProgramW6432%");
             string programFilesX86Path = ApplicationUtils.getProgramFilesPath();
 
@@ -100,7 +100,7 @@ namespace Intuit.Tax.Installers.Setup
             // gives "C:\Program Files". Shorter paths, or paths with no backslash after index 14,
             // leave checkPath empty.
             if (path.Length >= 14 && path.IndexOf('\\', 14) > 0)
-                checkPath = path.Substring(0, path.IndexOf('\\', 14)).ToString();
+                checkPath = path.Substring(0, path.IndexOf('\\', 14));
 
             // A path equal to %ProgramW6432%, or whose leading segment equals it, is replaced by
             // the bare getProgramFilesPath result. Any subfolders below it are dropped.
@@ -267,7 +267,7 @@ namespace Intuit.Tax.Installers.Setup
 
             // Only the value changes; root, subkey, name and kind are copied from the existing
             // variable. If that variable is undefined, the checkbox has no effect.
-            var regVar = Owner.getInstallVariableForKey<RegistryVariable>("AutoSendCrashReport") as RegistryVariable;
+            var regVar = Owner.getInstallVariableForKey<RegistryVariable>("AutoSendCrashReport");
             if (regVar != null)
                 Owner.setInstallVariableForKey("AutoSendCrashReport", new RegistryVariable(regVar.Root, regVar.SubKey, regVar.Name, regVar.Kind, value));
         }
@@ -291,7 +291,7 @@ namespace Intuit.Tax.Installers.Setup
             {
                 // Only NotEnoughFreeSpace blocks the install. Other statuses, an undefined
                 // TTSRCMSICACHE, or an exception (logged) all count as enough space.
-                var variableMsiCache = Owner.getInstallVariableForKey<MsiInstallVariable>("TTSRCMSICACHE") as MsiInstallVariable;
+                var variableMsiCache = Owner.getInstallVariableForKey<MsiInstallVariable>("TTSRCMSICACHE");
                 if ( variableMsiCache != null)
                 {
                     var msiCachePath = variableMsiCache.Value as string;

@@ -189,7 +189,7 @@ namespace Intuit.Tax.Installers.Setup
                 {
                     // Any other failure, for example from ServiceController, is rethrown as an
                     // MsiException, so callers only ever see MsiException from this method.
-                    throw new MsiException(1603u, "Installer Service can't be accessed", false);
+                    throw new MsiException(MsiInterop.ERROR_INSTALL_FAILURE, "Installer Service can't be accessed", false);
                 }
                 throw;
             }
@@ -281,7 +281,7 @@ namespace Intuit.Tax.Installers.Setup
                 else if (status == MsiInterop.ERROR_INSTALL_USEREXIT)
                 {
                     userCanceled = true;
-                    ApplicationUtils.WriteLiteLog(string.Format("User canceled installation process manually"));
+                    ApplicationUtils.WriteLiteLog("User canceled installation process manually");
                 }
                 else
                 {
@@ -806,7 +806,7 @@ namespace Intuit.Tax.Installers.Setup
                         // szPatchData comes back as the same XML string that was sent in, and that
                         // string is the key of xmlPatches. This lookup depends on both matching
                         // exactly.
-                        MsiPatchMetaInfo obj = (MsiPatchMetaInfo)xmlPatches[data.szPatchData];
+                        MsiPatchMetaInfo obj = xmlPatches[data.szPatchData];
                         if (!IsPatchInstalled(obj))
                             appliedPatches.Add(obj);
                     }
@@ -815,23 +815,21 @@ namespace Intuit.Tax.Installers.Setup
                 else
                 {
                     List<MsiPatchSequenceInfo> data = CopyAllFromPtr(ref pPatchInfo, xmlPatches.Count);
+                    StringBuilder sb = new StringBuilder();
+                    sb.AppendLine("Failed to determine patch sequence. Microsoft Installer error: " + status + ", " +
+                                  MsiException.ExtractErrorDescription(status));
+                    foreach (MsiPatchSequenceInfo info in data)
                     {
-                        StringBuilder sb = new StringBuilder();
-                        sb.AppendLine("Failed to determine patch sequence. Microsoft Installer error: " + status + ", " +
-                                      MsiException.ExtractErrorDescription(status));
-                        foreach (MsiPatchSequenceInfo info in data)
-                        {
-                            MsiPatchMetaInfo obj = (MsiPatchMetaInfo)xmlPatches[info.szPatchData];
+                        MsiPatchMetaInfo obj = xmlPatches[info.szPatchData];
 
-                            if (info.uStatus != MsiInterop.ERROR_SUCCESS)
-                                sb.AppendLine(obj.Filename + " is invalid. " + string.Format("szPatchData='{0}', uStatus={1} ({2}), dwOrder={3}", info.szPatchData, info.uStatus, MsiException.ExtractErrorDescription(info.uStatus), info.dwOrder));
-                            else
-                                sb.AppendLine(obj.Filename + " is valid.");
-                        }
-                        throw new DeterminePatchSequenceException(status,
-                                                                  sb.ToString(),
-                                                                  false);
+                        if (info.uStatus != MsiInterop.ERROR_SUCCESS)
+                            sb.AppendLine(obj.Filename + " is invalid. " + string.Format("szPatchData='{0}', uStatus={1} ({2}), dwOrder={3}", info.szPatchData, info.uStatus, MsiException.ExtractErrorDescription(info.uStatus), info.dwOrder));
+                        else
+                            sb.AppendLine(obj.Filename + " is valid.");
                     }
+                    throw new DeterminePatchSequenceException(status,
+                                                              sb.ToString(),
+                                                              false);
                 }
             }
             finally
@@ -886,8 +884,7 @@ namespace Intuit.Tax.Installers.Setup
             for (int i = 0; i < count; i++)
             {
                 IntPtr current = (IntPtr)((long)pPatchInfo + (i * size));
-                object obj = Marshal.PtrToStructure(current, typeof(MsiPatchSequenceInfo));
-                MsiPatchSequenceInfo data = (MsiPatchSequenceInfo)obj;
+                MsiPatchSequenceInfo data = (MsiPatchSequenceInfo)Marshal.PtrToStructure(current, typeof(MsiPatchSequenceInfo));
                 // Only entries that the sequencing call marked successful and gave a non-negative
                 // order are kept. Entries still at the initial -1 are left out. SortedList.Add
                 // throws if two entries share the same dwOrder.
@@ -907,8 +904,7 @@ namespace Intuit.Tax.Installers.Setup
             for (int i = 0; i < count; i++)
             {
                 IntPtr current = (IntPtr)((long)pPatchInfo + (i * size));
-                object obj = Marshal.PtrToStructure(current, typeof(MsiPatchSequenceInfo));
-                MsiPatchSequenceInfo info = (MsiPatchSequenceInfo)obj;
+                MsiPatchSequenceInfo info = (MsiPatchSequenceInfo)Marshal.PtrToStructure(current, typeof(MsiPatchSequenceInfo));
                 data.Add(info);
             }
             return data;
@@ -968,7 +964,7 @@ namespace Intuit.Tax.Installers.Setup
         public string GetMsiPackageCode(string szPackagePath)
         {
             string szPackageCode = null;
-            IntPtr hHandle = new IntPtr(0), hSummaryInfo = new IntPtr(0);
+            IntPtr hHandle = IntPtr.Zero, hSummaryInfo = IntPtr.Zero;
 
             // A zero database handle makes the call open the summary information straight from the
             // file path.
@@ -1045,7 +1041,7 @@ namespace Intuit.Tax.Installers.Setup
             }
             else
             {
-                throw new MsiException(uiStatus, "Failed to get product property: " + propertyName.ToString(), true);
+                throw new MsiException(uiStatus, "Failed to get product property: " + propertyName, true);
             }
         }
 
@@ -1054,7 +1050,7 @@ namespace Intuit.Tax.Installers.Setup
             uint uiStatus = MsiInterop.MsiSetProperty(handle, propertyName, propertyValue);
             if (uiStatus != MsiInterop.ERROR_SUCCESS)
             {
-                throw new MsiException(uiStatus, "Failed to set product property: " + propertyName.ToString(), true);
+                throw new MsiException(uiStatus, "Failed to set product property: " + propertyName, true);
             }
         }
 
@@ -1063,9 +1059,8 @@ namespace Intuit.Tax.Installers.Setup
         /// </summary>
         public static bool CheckMSIExecute_MutexAvailable()
         {
-            const int     MUTEX_ALL_ACCESS    = 0x001F0001;
             // True only when the named mutex can be opened, which requires it to exist.
-            int res = Win32.OpenMutexA(MUTEX_ALL_ACCESS, 0, "_MSIExecute");
+            int res = Win32.OpenMutexA(Win32.MUTEX_ALL_ACCESS, 0, "_MSIExecute");
             if (res == 0)
             {
                 Trace.WriteLine("_MSIExecute is not available");

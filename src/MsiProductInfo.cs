@@ -22,15 +22,13 @@ namespace Intuit.Tax.Installers.Setup
         /// </summary>
         public MsiProductInfo(string path, string pname, string productcode, List<string> cmdLineParams, bool showInAddRemove)
         {
-            string fullPath = Path.GetFullPath(path);
-            m_packagePath = fullPath;
+            m_packagePath = Path.GetFullPath(path);
             m_productName = pname;
             m_productCode = productcode;
-            string[] cmdArray = cmdLineParams.ToArray();
             var sb = new StringBuilder();
             // Each option gets a trailing space, so ["/qn", "REBOOT=0"] becomes "/qn REBOOT=0 ".
             // An empty list yields "".
-            foreach (string cmd in cmdArray)
+            foreach (string cmd in cmdLineParams)
             {
                 sb.AppendFormat("{0} ", cmd);
             }

@@ -18,7 +18,7 @@ namespace Intuit.Tax.Installers.Setup.Model
         {
             this.applicationProductName = productName;
             this.applicationSubProductName = subproductName;
-            this.applicationYear = int.Parse("2020");
+            this.applicationYear = 2020;
             this.applicationSku = productDirectory;
         }
     }

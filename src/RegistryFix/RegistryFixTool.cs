@@ -272,9 +272,7 @@ namespace Intuit.Tax.Installers.Setup.RegistryFix
 			}
 			else
 			{
-				WindowsIdentity currentUser = WindowsIdentity.GetCurrent();
-				string ownerName = currentUser.Name;
-				return ownerName; // current user
+				return WindowsIdentity.GetCurrent().Name; // current user
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             // The placeholder text counts as no address, so only typed text is validated.
             if (this.email.Text.Length > 0 && this.email.Text != "(Optional) Your email address")
             {
-                isEmailValid = this.IsValidEmail(this.email.Text.ToString());
+                isEmailValid = this.IsValidEmail(this.email.Text);
             }
 
             // An invalid address keeps the dialog open. IsValidEmail has already shown the message

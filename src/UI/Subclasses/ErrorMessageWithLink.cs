@@ -80,7 +80,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             {
                 // An empty LinkArea shows the whole message as plain text. This branch runs
                 // whenever there is no link text.
-                this.m_errorDetails.LinkArea = new LinkArea(); ;
+                this.m_errorDetails.LinkArea = new LinkArea();
             } 
         }
 
