@@ -90,7 +90,7 @@ namespace Intuit.Tax.Installers.Setup
                 return;
 
             var productVersionVariable = Owner.getInstallVariableForKey<MsiInstallVariable>("PRODUCTVERSION");
-            string getTestProgramW6432 = Environment.ExpandEnvironmentVariables("%ProgramW6432%");
+            string programW6432Path = Environment.ExpandEnvironmentVariables("%ProgramW6432%");
             string programFilesX86Path = ApplicationUtils.getProgramFilesPath();
 
             string checkPath = "";
@@ -106,7 +106,7 @@ namespace Intuit.Tax.Installers.Setup
             // the bare getProgramFilesPath result. Any subfolders below it are dropped.
             if (programFilesX86Path.CompareTo(path) != 0)
             {
-                if (getTestProgramW6432.CompareTo(checkPath) == 0 || getTestProgramW6432.CompareTo(path) == 0)
+                if (programW6432Path.CompareTo(checkPath) == 0 || programW6432Path.CompareTo(path) == 0)
                 {
                     path = programFilesX86Path;
                 }

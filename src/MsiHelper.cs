@@ -449,9 +449,9 @@ namespace Intuit.Tax.Installers.Setup
 
         public void ReInstallUsingProductCode(MsiProductInfo product, IntPtr ownerWindowHandle, out bool userCanceled)
         {
-            string reinsrecachParams = product.MsiCommandLineParams + "  REINSTALL=ALL REINSTALLMODE=vamu REBOOT=ReallySuppress";
+            string recachingParams = product.MsiCommandLineParams + "  REINSTALL=ALL REINSTALLMODE=vamu REBOOT=ReallySuppress";
             if (!product.MsiShowInAddRemove)
-                reinsrecachParams = "ARPSYSTEMCOMPONENT=1 " + reinsrecachParams;
+                recachingParams = "ARPSYSTEMCOMPONENT=1 " + recachingParams;
             userCanceled = false;
             //Wait for windows installer service to become available
             WaitForWindowsInstallerService(out userCanceled);
@@ -480,7 +480,7 @@ namespace Intuit.Tax.Installers.Setup
 
                 // Works from the installed product code rather than the package path, at the
                 // maximum install level and installed locally.
-                uint status = MsiInterop.MsiConfigureProductEx(product.MsiProductCode, MsiInterop.MsiInstallLevel.INSTALLLEVEL_MAXIMUM, MsiInterop.MsiInstallState.INSTALLSTATE_LOCAL,reinsrecachParams);
+                uint status = MsiInterop.MsiConfigureProductEx(product.MsiProductCode, MsiInterop.MsiInstallLevel.INSTALLLEVEL_MAXIMUM, MsiInterop.MsiInstallState.INSTALLSTATE_LOCAL,recachingParams);
                 if (status == MsiInterop.ERROR_SUCCESS)
                 {
                     mMessageProcessor.PublishFinalUpdate();
@@ -971,8 +971,8 @@ namespace Intuit.Tax.Installers.Setup
             uint uiStatus = MsiInterop.MsiGetSummaryInformation(hHandle, szPackagePath, 0, ref hSummaryInfo);
             if (uiStatus == MsiInterop.ERROR_SUCCESS)
             {
-                Int32 PropertyDataSize = 1024;
-                StringBuilder sbBuffer = new StringBuilder(PropertyDataSize);
+                Int32 propertyDataSize = 1024;
+                StringBuilder sbBuffer = new StringBuilder(propertyDataSize);
                 System.Runtime.InteropServices.ComTypes.FILETIME pftFiletime = new System.Runtime.InteropServices.ComTypes.FILETIME();
 
                 Int32 dataType = 0;
@@ -980,7 +980,7 @@ namespace Intuit.Tax.Installers.Setup
 
                 // In a Windows Installer package the revision-number summary property holds the
                 // package code.
-                uiStatus = MsiInterop.MsiSummaryInfoGetProperty(hSummaryInfo, MsiInterop.PROPID.PID_REVNUMBER, ref dataType, ref pnValue, ref pftFiletime, sbBuffer, ref PropertyDataSize);
+                uiStatus = MsiInterop.MsiSummaryInfoGetProperty(hSummaryInfo, MsiInterop.PROPID.PID_REVNUMBER, ref dataType, ref pnValue, ref pftFiletime, sbBuffer, ref propertyDataSize);
                 if (uiStatus == MsiInterop.ERROR_SUCCESS)
                 {
                         szPackageCode = sbBuffer.ToString();

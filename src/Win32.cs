@@ -11,7 +11,7 @@ namespace Intuit.Tax.Installers.Setup
     /// </summary>
     internal class Win32
     {
-        #region GetWindowRect/MoveWindow/UpdateWindow/ValidateRect/InvalidateRect has been already declared
+        #region Window and device context functions
         /// <summary> Win32 </summary>
         [DllImport("User32.dll", CharSet = CharSet.Auto)]
         public static extern IntPtr GetWindowDC(IntPtr handle);

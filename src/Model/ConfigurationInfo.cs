@@ -31,9 +31,9 @@ namespace Intuit.Tax.Installers.Setup.Model
             this.systemOsVersion = operatingSystem.Split(' ').Last();
             // A 64-bit process runs only on a 64-bit OS. Windows sets this variable only for a
             // 32-bit process running under WOW64, so its presence marks a 64-bit OS too.
-            var checkEnvVar = Environment.Is64BitProcess || !string.IsNullOrEmpty(Environment.GetEnvironmentVariable(queryForArchitecture));
+            var is64BitOperatingSystem = Environment.Is64BitProcess || !string.IsNullOrEmpty(Environment.GetEnvironmentVariable(queryForArchitecture));
 
-            this.systemArchitecture = checkEnvVar ? bit64 : bit32;
+            this.systemArchitecture = is64BitOperatingSystem ? bit64 : bit32;
             this.systemProcessor = Environment.GetEnvironmentVariable(queryForProcessor);
         }
     }

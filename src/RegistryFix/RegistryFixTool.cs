@@ -284,8 +284,8 @@ namespace Intuit.Tax.Installers.Setup.RegistryFix
 		{
 			// Under UAC a non-elevated administrator runs with a filtered token, so this is true
 			// only when the process is elevated.
-			WindowsPrincipal pricipal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
-			return pricipal.IsInRole(WindowsBuiltInRole.Administrator);
+			WindowsPrincipal principal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
+			return principal.IsInRole(WindowsBuiltInRole.Administrator);
 		}
 
 		private enum OwnerType

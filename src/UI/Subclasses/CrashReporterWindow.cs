@@ -35,7 +35,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             this.InitializeComponent();
         }
 
-        private void cancel_Clicked(object sende, EventArgs e)
+        private void cancel_Clicked(object sender, EventArgs e)
         {
             this.Close();
         }

@@ -192,7 +192,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
 
 
 			//////////////////// PERSONAL INFO LABEL /////////////////////
-			#region perosnalInfo
+			#region personalInfo
 
 			this.personalInfo.Location = new System.Drawing.Point(5, 5);
 			this.personalInfo.Size = new System.Drawing.Size(350, 20);
